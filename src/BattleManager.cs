@@ -173,9 +173,9 @@ public class BattleManager : MonoBehaviour {
 		if (tapLV > 1) {
 			int tapLVB = 1;
 
-			// The loop bound uses the original tapLV; it is evaluated before tapLV is reset to 1
-			// on the first pass, and each LvUpCount then adds one back.
-			for (int i = 0; i < tapLV - 1; i++) {
+			// The loop bound is fixed from the original tapLV before tapLV is reset to 1 on the
+			// first pass, and each LvUpCount then adds one back.
+			for (int i = 0, lvSt = tapLV - 1; i < lvSt; i++) {
 				if(i == 0){
 					tapLV = 1;
 				}
@@ -759,14 +759,14 @@ public class BattleManager : MonoBehaviour {
 
 		GaugeInstance();
 
-		manager.DataSave();
-
 		// "0" marks that there has been no first win yet; the date is written only once.
 		if (firstTime == "0") {
 			System.DateTime timeNow = System.DateTime.Now;
 			firstTime = timeNow.Year.ToString() + "年" + timeNow.Month + "月" + timeNow.Day + "日 " + timeNow.Hour + "時" + timeNow.Minute + "分" + timeNow.Second + "秒";
 			firstTimeText.text = "はじめてオトした日時:" + firstTime;
 		}
+
+		manager.DataSave();
 	}
 
 	/// <summary>
@@ -876,9 +876,7 @@ public class BattleManager : MonoBehaviour {
 
 		enemyHPGaugeObj.transform.localScale = new Vector2((float)enemyHP / enemyMaxHP * enemyHPGaugeSc, enemyHPGaugeObj.transform.localScale.y);
 
-		// Every tap that lands at zero HP calls EnemyOut again. btlOn is not checked here, so
-		// calls between the kill and the next spawn can start it more than once.
-		if (enemyHP <= 0) {
+		if (enemyHP <= 0 && btlOn) {
 			StartCoroutine("EnemyOut");
 		}
 	}
