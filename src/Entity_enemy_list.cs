@@ -1,19 +1,8 @@
-using UnityEngine;
-using System.Collections.Generic;
-
 /// <summary>
-/// Resources/Data から読み込むデータ表。sheetsの各シートが行(Param)のリストを持つ。
+/// データ表: 美少女。0行目はランダムな美少女のひな型、1行目からは固定の美少女。
 /// </summary>
-public class Entity_enemy_list : ScriptableObject
+public class Entity_enemy_list : Entity_list<Entity_enemy_list.Param>
 {
-	public List<Sheet> sheets = new List<Sheet>();
-
-	[System.Serializable]
-	public class Sheet
-	{
-		public List<Param> list = new List<Param>();
-	}
-
 	[System.Serializable]
 	public class Param
 	{

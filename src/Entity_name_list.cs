@@ -1,19 +1,8 @@
-using UnityEngine;
-using System.Collections.Generic;
-
 /// <summary>
-/// Resources/Data から読み込むデータ表。sheetsの各シートが行(Param)のリストを持つ。
+/// データ表: ランダムな美少女の名前(姓・名)。
 /// </summary>
-public class Entity_name_list : ScriptableObject
+public class Entity_name_list : Entity_list<Entity_name_list.Param>
 {
-	public List<Sheet> sheets = new List<Sheet>();
-
-	[System.Serializable]
-	public class Sheet
-	{
-		public List<Param> list = new List<Param>();
-	}
-
 	[System.Serializable]
 	public class Param
 	{
