@@ -30,7 +30,7 @@ public class HelperTests : Play
 		for (int n = 0; n < 6; n++) {
 			long price = n == 0 ? 20000 : 10000 + 190000L * n * n, before = btl.money;
 			Assert.Equal(price.ToString("#,0"), btl.helperNextText[n].text);
-			Do("unlock");
+			btl.HelperLockRelease();
 			Assert.Equal(before - price, btl.money);
 		}
 		Assert.Equal(6, btl.helperBuyID);
@@ -47,9 +47,9 @@ public class HelperTests : Play
 			Assert.Equal("1", btl.helperLvText[n - 1].text);
 			Do("unlock");
 			long before = btl.money;
-			var said = Do("helper " + n);
+			GameObject.Find("Helper_" + n).SendMessage("HelperLvUp");
 			Assert.Equal(before - 100, btl.money);
-			Assert.Contains("SE se_11 ", said);
+			Assert.EndsWith("SE se_11 volume 0.3\n", log.ToString());
 			Assert.Equal("2", btl.helperLvText[n - 1].text);
 			Assert.Equal(((long)(baseAtk[n - 1] * 1.01 + 20)).ToString("#,0"), btl.helperAtkText[n - 1].text);
 		}
