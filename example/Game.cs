@@ -50,6 +50,7 @@ public class Game
 				break;
 			case "lvup": btl.TapLvUp(); break;
 			case "unlock":
+				// a lock button is left only while a helper is still to be bought
 				if (btl.helperBuyID < btl.helperLockBtn.Length) btl.HelperLockRelease();
 				break;
 			case "helper":

@@ -1,6 +1,7 @@
 // Replacement for the iTween tween library: not iTween, a small tween written for the calls the game makes.
 // Each tween is a component on its object that moves, turns, scales, fades or shakes it each frame of game time
-// and ends on its target; a new tween of the same kind on an object replaces the running one.
+// and ends on its target (linearly where no easetype is given); a new tween of the same kind on an object
+// replaces the running one.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,11 +10,11 @@ using UnityEngine.UI;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeOutCubic, easeInOutCubic, easeOutCirc, easeInOutBack, easeInBounce, easeOutElastic }
+	public enum EaseType { easeOutCubic, easeInOutCubic, easeOutCirc, easeInOutBack, easeInBounce, easeOutElastic }
 
 	string kind;
 	float time = 1, elapsed;
-	EaseType ease;
+	EaseType? ease;
 	Vector3 from, to;
 	List<Component> faded;
 	List<float> alphas;
@@ -111,7 +112,7 @@ public class iTween : MonoBehaviour
 
 	static float Lerp(float a, float b, float e) { return e == 1 ? b : a + (b - a) * e; }
 
-	static float Ease(EaseType type, float p)
+	static float Ease(EaseType? type, float p)
 	{
 		const float back = 1.70158f * 1.525f;
 		switch (type) {
