@@ -44,13 +44,12 @@ public class AdManager : MonoBehaviour
         if (Application.platform == RuntimePlatform.Android)      //Androidビルド用
         {
             //Backキーが押されたら終了処理開始
-            if (Input.GetKey(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
-				// Set before show so that closing the back-key ad quits the app; any full-screen
-				// ad closed after this also quits.
+				// Set before show so that closing the back-key ad quits the app; if the ad cannot
+				// be shown, the failure callback quits instead.
 				quitFlag = true;
-               // GetKey is true every frame while held, so show is requested repeatedly until the
-               // key is released.
+               // GetKeyDown is true only in the frame the key goes down, so one press shows one ad.
                IMobileSdkAdsUnityPlugin.show (IMOBILE_INTERSTITIAL_SID);
                  }
         }
@@ -72,6 +71,11 @@ public class AdManager : MonoBehaviour
     }
     void imobileSdkAdsSpotDidFail(string spotIdAndFailReason)
     {
+        //Backキーの広告が出せなければそのまま終了
+        if (quitFlag == true)
+        {
+            Application.Quit();
+        }
     }
 
     IEnumerator ADcount()

@@ -752,6 +752,8 @@ public class BattleManager : MonoBehaviour {
 		Resources.UnloadUnusedAssets();
 
 		yield return new WaitForSeconds(tweenTime);
+		// The destroy due now takes effect only at the end of this frame, so one more frame passes.
+		yield return null;
 
 		// The next enemy is built only after the old one is gone, because EnemyInstance finds its
 		// parts by name.
@@ -808,6 +810,7 @@ public class BattleManager : MonoBehaviour {
 		Resources.UnloadUnusedAssets();
 
 		yield return new WaitForSeconds(tweenTime);
+		yield return null;
 
 		EnemyInstance();
 
@@ -957,7 +960,7 @@ public class BattleManager : MonoBehaviour {
 			atkRatio = 10;
 		}
 
-		else if (tapLVc >= 80 && tapLVc < 99) {
+		else if (tapLVc >= 80 && tapLVc < 100) {
 			ratioUpLv = 100;
 			nextAtkRateUpText.text = "★Lv" + ratioUpLv + "で魅力10倍アップ★";
 		}

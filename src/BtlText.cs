@@ -43,7 +43,7 @@ public class BtlText : MonoBehaviour
         // The stored amount overrides the argument, so both entry points show the same number.
         coinNum = coinAddNum;
 
-        GameObject instObj = Instantiate (coinObj, transform.position, new Quaternion (0, 0, 0, 0)) as GameObject;
+        GameObject instObj = Instantiate (coinObj, transform.position, Quaternion.Euler (0, 0, 0)) as GameObject;
         instObj.rigidbody2D.velocity = new Vector2(transform.rigidbody2D.velocity.x,10);
         //Coin数の代入
         foreach(Transform child in instObj.transform) { 

@@ -31,9 +31,8 @@ public class Effect1 : MonoBehaviour
             } else {
                 randX += -0.5f;
             }
-            // Compares the offset with the world Y position, so which lift applies depends on
-            // where this object sits.
-            if(randY >=transform.position.y) {
+            // A copy above the centre is lifted by 5.5 and one below it by 1.5.
+            if(randY >=0) {
                 randY += 5.5f;
             } else {
                 randY += 1.5f;

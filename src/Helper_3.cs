@@ -85,10 +85,10 @@ public class Helper_3 : MonoBehaviour
             manager.btlManager.helperNextAtkRateUpText[helperID - 1].text ="★Lv" + preUpLv + "で魅力2倍アップ★";
         }
         
-        // Level 100 multiplies by 10; from 80 to 98 the hint names 100.
+        // Level 100 multiplies by 10; from 80 to 99 the hint names 100.
         if (tapLVc == 100) {
             atkRatio = 10;
-        } else if (tapLVc >=80 && tapLVc <99) {
+        } else if (tapLVc >=80 && tapLVc <100) {
             preUpLv = 100;
             manager.btlManager.helperNextAtkRateUpText[helperID - 1].text ="★Lv" + preUpLv + "で魅力10倍アップ★";
         }

@@ -123,7 +123,7 @@ public class Helper_5 : MonoBehaviour {
 			
 			if (tapLVc == 100) {
 				atkRatio = 10;
-			}else if (tapLVc>=80 && tapLVc<99){
+			}else if (tapLVc>=80 && tapLVc<100){
 				testLVc=100;
 				manager.btlManager.helperNextAtkRateUpText[helperID-1].text="★Lv"+testLVc+"で魅力10倍アップ★";
 			}
