@@ -171,16 +171,12 @@ public class BattleManager : MonoBehaviour {
 	/// </summary>
 	public void StatusFormat() {
 		if (tapLV > 1) {
-			int tapLVB = 1;
-
 			// The loop bound is fixed from the original tapLV before tapLV is reset to 1 on the
 			// first pass, and each LvUpCount then adds one back.
 			for (int i = 0, lvSt = tapLV - 1; i < lvSt; i++) {
 				if(i == 0){
 					tapLV = 1;
 				}
-
-				tapLVB += 1;
 
 				tapATK = LvUpCount();
 			}

@@ -32,12 +32,11 @@ public class Helper_1 : MonoBehaviour
         // Rebuilds attack from the base value by replaying every level-up from 1 up to the saved
         // level, so milestone multipliers apply again.
         if (helperLv > 1) {
-            int lvC = 1, lvSt = (helperLv - 1);
+            int lvSt = (helperLv - 1);
             for (int i = 0; i < lvSt; i++) {
                 // Level is reset to 1 only after lvSt is fixed, so saved level 5 runs four
                 // level-ups: 1 to 2, 3, 4 and 5.
                 if(i == 0) { helperLv = 1; }
-                lvC++;
                 helperAtk = LvUpCount ();
             }
         }

@@ -31,12 +31,11 @@ public class Helper_2 : MonoBehaviour
         // Replays each level-up from 1 to the saved level so milestone multipliers are applied
         // again.
         if (helperLv > 1) {
-            int lvC = 1, lvSt = (helperLv - 1);
+            int lvSt = (helperLv - 1);
             for (int i = 0; i < lvSt; i++) {
                 // Level is reset only after the loop count is fixed, so saved level 5 still runs
                 // four level-ups.
                 if(i == 0) { helperLv = 1; }
-                lvC++;
                 helperAtk = LvUpCount ();
             }
         }

@@ -31,10 +31,9 @@ public class Helper_3 : MonoBehaviour
         // Replays each level-up from 1 to the saved level so milestone multipliers are applied
         // again.
         if (helperLv > 1) {
-            int lvC = 1, lvSt = (helperLv - 1);
+            int lvSt = (helperLv - 1);
             for (int i = 0; i < lvSt; i++) {
                 if(i == 0) { helperLv = 1; }
-                lvC++;
                 helperAtk = LvUpCount ();
             }
         }
