@@ -84,7 +84,7 @@ public class BattleManager : MonoBehaviour {
 
 	Manager manager;
 
-	Entity_enemy_list.Param enemySelectNum;
+	Entity_enemy_list.Param enemySelectParam;
 
 	public int ttlTapNum;
 	public long atkMaxRate;
@@ -482,25 +482,25 @@ public class BattleManager : MonoBehaviour {
 			// Starts at 1 because row 0 of the enemy sheet is the template used for randomly built
 			// characters; the upper bound is exclusive, so the last row is reachable.
 			enemySelectID = Random.Range(1, manager.entityEnemyList.sheets[0].list.Count);
-			enemySelectNum = manager.entityEnemyList.sheets[0].list[enemySelectID];
+			enemySelectParam = manager.entityEnemyList.sheets[0].list[enemySelectID];
 
-			enemyBodySp.sprite = Resources.Load<Sprite>("Img/body_" + enemySelectNum.BodyNum);
-			enemyFaceSp.sprite = Resources.Load<Sprite>("Img/face_" + enemySelectNum.FaceNum + "_" + 1);
+			enemyBodySp.sprite = Resources.Load<Sprite>("Img/body_" + enemySelectParam.BodyNum);
+			enemyFaceSp.sprite = Resources.Load<Sprite>("Img/face_" + enemySelectParam.FaceNum + "_" + 1);
 
 			// EnemyID 7 always uses hair variant 2 instead of variant 1.
-			if (enemySelectNum.EnemyID != 7) {
-				enemyFrontHairSp.sprite = Resources.Load<Sprite>("Img/hairfront_" + enemySelectNum.HairFNum + "_" + 1);
-				enemyBackHairSp.sprite = Resources.Load<Sprite>("Img/hairback_" + enemySelectNum.HairBNum + "_" + 1);
+			if (enemySelectParam.EnemyID != 7) {
+				enemyFrontHairSp.sprite = Resources.Load<Sprite>("Img/hairfront_" + enemySelectParam.HairFNum + "_" + 1);
+				enemyBackHairSp.sprite = Resources.Load<Sprite>("Img/hairback_" + enemySelectParam.HairBNum + "_" + 1);
 			}
 			else {
-				enemyFrontHairSp.sprite = Resources.Load<Sprite>("Img/hairfront_" + enemySelectNum.HairFNum + "_" + 2);
-				enemyBackHairSp.sprite = Resources.Load<Sprite>("Img/hairback_" + enemySelectNum.HairBNum + "_" + 2);
+				enemyFrontHairSp.sprite = Resources.Load<Sprite>("Img/hairfront_" + enemySelectParam.HairFNum + "_" + 2);
+				enemyBackHairSp.sprite = Resources.Load<Sprite>("Img/hairback_" + enemySelectParam.HairBNum + "_" + 2);
 			}
 		}
 
 		else {
 			enemySelectID = 0;
-			enemySelectNum = manager.entityEnemyList.sheets[0].list[enemySelectID];
+			enemySelectParam = manager.entityEnemyList.sheets[0].list[enemySelectID];
 
 			randomBodyNum = Random.Range(1, randBodyAllNum + 1);
 			randomFaceNum = Random.Range(1, randFaceAllNum + 1);
@@ -559,11 +559,11 @@ public class BattleManager : MonoBehaviour {
 			random2ndName = manager.entityNameList.sheets[0].list[randomSecondNameNum].SecondName;
 		}
 
-		long markE = (long)knockOutCount * (long)knockOutCount;
-		// HP formula: with knockOutCount 10 and Hp 2, markE is 100, so 100 + 100/2/2 + 10000 +
+		long knockOutSq = (long)knockOutCount * (long)knockOutCount;
+		// HP formula: with knockOutCount 10 and Hp 2, knockOutSq is 100, so 100 + 100/2/2 + 10000 +
 		// 1000 = 11125, then a third more gives 14833. A row whose Hp is zero throws on this
 		// division.
-		enemyHP = markE + markE / 2 / enemySelectNum.Hp + 1000 * knockOutCount + 1000;
+		enemyHP = knockOutSq + knockOutSq / 2 / enemySelectParam.Hp + 1000 * knockOutCount + 1000;
 		long defHP = enemyHP / 3;
 		enemyHP = enemyHP + defHP;
 		enemyMaxHP = enemyHP;
@@ -604,7 +604,7 @@ public class BattleManager : MonoBehaviour {
 		namePanelObj.SetActive(true);
 
 		if (!randomEnemy) {
-			enemyNameText.text = enemySelectNum.EnemyName;
+			enemyNameText.text = enemySelectParam.EnemyName;
 		}
 
 		else {
@@ -700,9 +700,9 @@ public class BattleManager : MonoBehaviour {
 		TextToCoinALL();
 
 		if (!randomEnemy) {
-			enemyFaceSp.sprite = Resources.Load<Sprite>("Img/face_" + enemySelectNum.FaceNum + "_" + 2);
+			enemyFaceSp.sprite = Resources.Load<Sprite>("Img/face_" + enemySelectParam.FaceNum + "_" + 2);
 			messPanelObj.SetActive(true);
-			messText.text = manager.entityTalkList.sheets[0].list[enemySelectNum.TalkID].WinWord;
+			messText.text = manager.entityTalkList.sheets[0].list[enemySelectParam.TalkID].WinWord;
 		}
 
 		else {
@@ -780,9 +780,9 @@ public class BattleManager : MonoBehaviour {
 		TextToCoinALL();
 
 		if (!randomEnemy) {
-			enemyFaceSp.sprite = Resources.Load<Sprite>("Img/face_" + enemySelectNum.FaceNum + "_" + 3);
+			enemyFaceSp.sprite = Resources.Load<Sprite>("Img/face_" + enemySelectParam.FaceNum + "_" + 3);
 			messPanelObj.SetActive(true);
-			messText.text = manager.entityTalkList.sheets[0].list[enemySelectNum.TalkID].LoseWord;
+			messText.text = manager.entityTalkList.sheets[0].list[enemySelectParam.TalkID].LoseWord;
 		}
 
 		else {

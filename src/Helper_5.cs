@@ -82,9 +82,9 @@ public class Helper_5 : MonoBehaviour {
 		
 		helperLv++;	//レベルを１増加
 		
-		int tatkRatio=1;
+		int atkRatio=1;
 		
-		double powerRatioTemp=LvAtkRatioCount(tatkRatio,helperLv );
+		double powerRatioTemp=LvAtkRatioCount(atkRatio,helperLv );
 		
 		
 		return (long)powerRatioTemp;
@@ -94,10 +94,10 @@ public class Helper_5 : MonoBehaviour {
 	public long NextHelperAtkCount(){
 			long nextHelperAtk;
 			
-			int tatkRatio=1;
-			int tHelperLv=helperLv+1;
+			int atkRatio=1;
+			int nextHelperLv=helperLv+1;
 			
-			double powerRatioTemp=LvAtkRatioCount(tatkRatio,tHelperLv );
+			double powerRatioTemp=LvAtkRatioCount(atkRatio,nextHelperLv );
 			
 			nextHelperAtk=(long)powerRatioTemp-helperAtk;
 			
@@ -113,26 +113,26 @@ public class Helper_5 : MonoBehaviour {
 			
 			manager.btlManager.helperNextAtkRateUpText[helperID-1].text=string.Empty;
 			
-			int testLVc=0;
+			int preUpLv=0;
 			if (tapLVc >= 20 && tapLVc < 100 && tapLVc % 20 == 0) {
 				atkRatio = 2;
 			} else if (tapLVc < 80) {
-				testLVc=(tapLVc / 20) * 20 + 20;
-				manager.btlManager.helperNextAtkRateUpText[helperID-1].text="★Lv"+testLVc+"で魅力2倍アップ★";
+				preUpLv=(tapLVc / 20) * 20 + 20;
+				manager.btlManager.helperNextAtkRateUpText[helperID-1].text="★Lv"+preUpLv+"で魅力2倍アップ★";
 			}
 			
 			if (tapLVc == 100) {
 				atkRatio = 10;
 			}else if (tapLVc>=80 && tapLVc<100){
-				testLVc=100;
-				manager.btlManager.helperNextAtkRateUpText[helperID-1].text="★Lv"+testLVc+"で魅力10倍アップ★";
+				preUpLv=100;
+				manager.btlManager.helperNextAtkRateUpText[helperID-1].text="★Lv"+preUpLv+"で魅力10倍アップ★";
 			}
 			
 			if (tapLVc > 100 && tapLVc % 100 == 0) {
 				atkRatio = 2;
 			}else if (tapLVc>=100 && tapLVc<1000){
-				testLVc=(tapLVc / 100) * 100 + 100;
-				manager.btlManager.helperNextAtkRateUpText[helperID-1].text="★Lv"+testLVc+"で魅力2倍アップ★";
+				preUpLv=(tapLVc / 100) * 100 + 100;
+				manager.btlManager.helperNextAtkRateUpText[helperID-1].text="★Lv"+preUpLv+"で魅力2倍アップ★";
 			}
 			
 			// Example: attack 500 reaching level 20 gives 500*1.01*2 + 200 = 1210.
