@@ -597,8 +597,7 @@ public class BattleManager : MonoBehaviour {
 
 		btlOn = true;
 
-		string hpTxt = string.Format("{0:#,0}", enemyHP);
-		enemyHPText.text = hpTxt;
+		enemyHPText.text = string.Format("{0:#,0}", enemyHP);
 		enemyTimeText.text = enemyTimer.ToString("f2");
 
 		namePanelObj.SetActive(true);
@@ -870,8 +869,7 @@ public class BattleManager : MonoBehaviour {
 			enemyHP = 0;
 		}
 
-		string hpTxt = string.Format("{0:#,0}", enemyHP);
-		enemyHPText.text = hpTxt;
+		enemyHPText.text = string.Format("{0:#,0}", enemyHP);
 
 		enemyHPGaugeObj.transform.localScale = new Vector2((float)enemyHP / enemyMaxHP * enemyHPGaugeSc, enemyHPGaugeObj.transform.localScale.y);
 
@@ -1010,8 +1008,8 @@ public class BattleManager : MonoBehaviour {
 	/// throws.
 	/// </summary>
 	public void CoinAdd() {
-		moneyAdd = ((long)tapLVnext) / ((long)tapLV) / 5 + 100;
-		moneyAdd += ((long)knockOutCount);
+		moneyAdd = tapLVnext / tapLV / 5 + 100;
+		moneyAdd += knockOutCount;
 
 		if (moneyAdd < 120) {
 			moneyAdd = 120;
@@ -1040,8 +1038,8 @@ public class BattleManager : MonoBehaviour {
 	/// 1200.
 	/// </summary>
 	void CoinAddSP() {
-		moneyAdd = (long)tapLVnext / (long)tapLV / 5 + 100;
-		moneyAdd += (long)knockOutCount;
+		moneyAdd = tapLVnext / tapLV / 5 + 100;
+		moneyAdd += knockOutCount;
 
 		if (moneyAdd < 120) {
 			moneyAdd = 120;
@@ -1228,9 +1226,7 @@ public class BattleManager : MonoBehaviour {
 	IEnumerator AtkAveResearch() {
 		while (btlOn)
 		{
-			 long atkAve = atkTotal;
-
-			 averageText.text = string.Format("{0:#,0}", (atkAve)) + "/秒";
+			 averageText.text = string.Format("{0:#,0}", atkTotal) + "/秒";
 
 			 if (atkTotal > atkMaxRate) {
 				 atkMaxRate = atkTotal;
@@ -1246,7 +1242,7 @@ public class BattleManager : MonoBehaviour {
 		// When the battle ends mid-second, the partial second is still counted toward the best
 		// rate.
 		if (!btlOn && atkTotal > 0) {
-			averageText.text = string.Format("{0:#,0}", (atkTotal)) + "/秒";
+			averageText.text = string.Format("{0:#,0}", atkTotal) + "/秒";
 
 			if (atkTotal > atkMaxRate) {
 				atkMaxRate = atkTotal;
@@ -1265,21 +1261,17 @@ public class BattleManager : MonoBehaviour {
 	}
 
 	public void BtlTextCreate(GameObject col, float tweenY, float colorR, float colorG, float colorB, float fontScale, float posX, float posY, string messTxt) {
-		GameObject damageTextObjB = damageTextObj;
-
 		GameObject instDamageTextObj;
 
-		instDamageTextObj = Instantiate(damageTextObjB, new Vector2(col.transform.position.x + posX, col.transform.position.y + posY), Quaternion.Euler(0, 0, 0)) as GameObject;
+		instDamageTextObj = Instantiate(damageTextObj, new Vector2(col.transform.position.x + posX, col.transform.position.y + posY), Quaternion.Euler(0, 0, 0)) as GameObject;
 
 		foreach (Transform child in instDamageTextObj.transform) {
 			if (child.name == "BtlText") {
-				GameObject damageTextB = child.gameObject;
-				btlTxt = damageTextB.GetComponent<Text>();
+				btlTxt = child.GetComponent<Text>();
 			}
 
 			if (child.name == "BtlTextBack") {
-				GameObject damageTextBackB = child.gameObject;
-				btlTxtBack = damageTextBackB.GetComponent<Text>();
+				btlTxtBack = child.GetComponent<Text>();
 			}
 		}
 
@@ -1287,10 +1279,8 @@ public class BattleManager : MonoBehaviour {
 
 		instDamageTextObj.transform.localScale = new Vector2(instDamageTextObj.transform.localScale.x * fontScale, instDamageTextObj.transform.localScale.y * fontScale);
 
-		string damageText = messTxt;
-
-		btlTxt.text = damageText;
-		btlTxtBack.text = damageText;
+		btlTxt.text = messTxt;
+		btlTxtBack.text = messTxt;
 
 		// Colour components run from 0 to 1 in Unity; an alpha of 255 is clamped to fully opaque.
 		btlTxt.color = new Color(colorR, colorG, colorB, 255);
@@ -1312,7 +1302,7 @@ public class BattleManager : MonoBehaviour {
 		}
 
 		for (int i = helperBuyID; i > 0; i--) {
-			helperLockBtn[i - 1].GetComponent<Transform>().gameObject.SetActive(false);
+			helperLockBtn[i - 1].gameObject.SetActive(false);
 		}
 	}
 
@@ -1332,7 +1322,7 @@ public class BattleManager : MonoBehaviour {
 			HelperReleasePrice();
 			// Uses helperBuyID before it is incremented, so this is the button for the helper just
 			// bought.
-			helperLockBtn[helperBuyID].GetComponent<Transform>().gameObject.SetActive(false);
+			helperLockBtn[helperBuyID].gameObject.SetActive(false);
 			helperBuyID += 1;
 
 			if (helperBuyID < charaAllNum - 1) {

@@ -20,7 +20,7 @@ public class Effect1 : MonoBehaviour
     {
         GameObject[] instEfObj = new GameObject[4];
         float tweenTime = 1.0f, randRange = 4.25f, posAdd = 2f;
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < instEfObj.Length; i++) {
             //50%=0.5fの座標生成
             float randX = Random.Range (-randRange, randRange);
             float randY = Random.Range (-randRange, randRange);
